@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using eCDFObjects;
+using SqlData = eCDFObjects.SqlData;
 using System.IO;
 
 namespace eCDFCompta
