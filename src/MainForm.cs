@@ -1209,11 +1209,6 @@ namespace eCDFCompta
 					CCategorieDocumentItem MyCategorieDocItem = (CCategorieDocumentItem)this.cmbCategorieDocument.Items[this.cmbCategorieDocument.SelectedIndex];
 					if (ngIDCategorieDocItem != MyCategorieDocItem.ID)
 					{
-						// The comment group is switched off here. The cbPlanComptable handler
-						// re-enables it when the checkbox is set, but it only runs if Checked
-						// really changes.
-						gbCommentaire.Enabled = false;
-
 						this.cmbTypeDocumentBL.Items.Clear();
 						this.cmbTypeDocumentPP.Items.Clear();
 
