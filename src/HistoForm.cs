@@ -356,7 +356,7 @@ namespace eCDFCompta
         }
 
         /// <summary>
-        /// Opens the XML file with whatever program Windows associates with it. An empty path does
+        /// Opens the XML file with whatever program the desktop associates with it. An empty path does
         /// nothing, and a missing file brings up a message.
         /// </summary>
         private void btnVisualiser_Click(object sender, EventArgs e)
@@ -367,7 +367,15 @@ namespace eCDFCompta
 
                 if (File.Exists(strCheminXML))
                 {
-                    Process.Start(strCheminXML);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    {
+                        // Mono's shell execute does not hand a document to the desktop opener.
+                        Process.Start("xdg-open", "\"" + strCheminXML + "\"");
+                    }
+                    else
+                    {
+                        Process.Start(strCheminXML);
+                    }
                 }
                 else
                 {
