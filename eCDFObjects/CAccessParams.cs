@@ -22,45 +22,8 @@ namespace eCDFObjects
         {
             ngIDLangue = _idlangue;
 
-            #region Shared data
-            OleDbConnection odcMyComm = null;
-            try
-            {
-                odcMyComm = CConnexionIGE.Ouvrir(_typebd, _infoscomm);
-                LireParametres(odcMyComm);
-                LireListes(odcMyComm);
-            }
-            catch
-            {
-            }
-            finally
-            {
-                if (odcMyComm != null)
-                {
-                    odcMyComm.Close();
-                }
-            }
-            #endregion
-
-            #region Client data
-            OleDbConnection odcMyData = null;
-            try
-            {
-                odcMyData = CConnexionIGE.Ouvrir(_typebd, _infosdata);
-                LireSociete(odcMyData);
-                LirePeriodes(odcMyData);
-            }
-            catch
-            {
-            }
-            finally
-            {
-                if (odcMyData != null)
-                {
-                    odcMyData.Close();
-                }
-            }
-            #endregion
+            Lire(_typebd, _infoscomm, odcMyComm => { LireParametres(odcMyComm); LireListes(odcMyComm); });
+            Lire(_typebd, _infosdata, odcMyData => { LireSociete(odcMyData); LirePeriodes(odcMyData); });
         }
         #endregion
 
@@ -90,6 +53,23 @@ namespace eCDFObjects
         #endregion
 
         #region Reading
+        /// <summary>
+        /// Reads one database; what cannot be opened or read stays null.
+        /// </summary>
+        private static void Lire(DataBaseIGE _typebd, InfosConnectIGE _infos, Action<OleDbConnection> _lecture)
+        {
+            try
+            {
+                using (OleDbConnection odcMyBase = CConnexionIGE.Ouvrir(_typebd, _infos))
+                {
+                    _lecture(odcMyBase);
+                }
+            }
+            catch
+            {
+            }
+        }
+
         private static string Texte(OleDbDataReader _lecteur, int _colonne)
         {
             return _lecteur.IsDBNull(_colonne) ? "" : _lecteur.GetString(_colonne);

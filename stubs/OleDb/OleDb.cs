@@ -114,7 +114,7 @@ namespace System.Data.OleDb
         }
     }
 
-    internal sealed class OleDbCommand : IDisposable
+    internal sealed class OleDbCommand
     {
         private readonly SqliteCommand sqlCommande;
 
@@ -146,14 +146,9 @@ namespace System.Data.OleDb
         {
             return sqlCommande.ExecuteScalar();
         }
-
-        public void Dispose()
-        {
-            sqlCommande.Dispose();
-        }
     }
 
-    internal sealed class OleDbDataReader : IDisposable
+    internal sealed class OleDbDataReader
     {
         private readonly SqliteDataReader sqlLecteur;
 
@@ -171,6 +166,5 @@ namespace System.Data.OleDb
         public DateTime GetDateTime(int _i) { return sqlLecteur.GetDateTime(_i); }
         public object GetValue(int _i) { return sqlLecteur.GetValue(_i); }
         public void Close() { sqlLecteur.Close(); }
-        public void Dispose() { sqlLecteur.Dispose(); }
     }
 }
