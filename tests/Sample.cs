@@ -9,6 +9,9 @@ using eCDFObjects.SqlData;
 using Mono.Data.Sqlite;
 using Xunit;
 
+// Each sample points HFSQL_SERVER_DIR, a process-wide setting, at itself: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace eCDFCompta.Tests
 {
     /// <summary>
