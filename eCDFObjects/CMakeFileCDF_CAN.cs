@@ -27,6 +27,7 @@ namespace eCDFObjects
         /// </summary>
         private class CChamp
         {
+            public string TypeECDF;
             public string Code;
             public string Libelle;
             public string Nature;
@@ -77,6 +78,7 @@ namespace eCDFObjects
             }
 
             List<CSolde> lstMySoldes = LireSoldes(MyParams);
+            List<CChamp> lstMyStructure = LireChamps(MyParams);
             ReportProgress(10);
 
             XmlWriterSettings xwsMyParams = new XmlWriterSettings();
@@ -101,7 +103,7 @@ namespace eCDFObjects
                     {
                         break;
                     }
-                    List<CChamp> lstMyChamps = LireChamps(MyParams, lstMyTypes[i]);
+                    List<CChamp> lstMyChamps = lstMyStructure.FindAll(c => c.TypeECDF == lstMyTypes[i]);
                     if (lstMyChamps.Count == 0)
                     {
                         lstMyErreurs.Add(string.Format(Message(MyParams.IDLangue, 0), lstMyTypes[i], MyParams.VersionCAN));
@@ -174,15 +176,17 @@ namespace eCDFObjects
             return lstMySoldes;
         }
 
-        private static List<CChamp> LireChamps(CParamsCDF_CAN _params, string _typeecdf)
+        /// <summary>
+        /// The fields of every declaration type of the version, read once.
+        /// </summary>
+        private static List<CChamp> LireChamps(CParamsCDF_CAN _params)
         {
             List<CChamp> lstMyChamps = new List<CChamp>();
             using (OleDbConnection odcMyStructure = new OleDbConnection(string.Format("Provider=microsoft.jet.oledb.4.0;Data Source={0};", _params.FichierStructure)))
             {
                 odcMyStructure.Open();
-                OleDbCommand odcmMyChamps = new OleDbCommand("SELECT Code, Libelle, Nature, Comptes, Sens FROM CHAMP WHERE (Version = ?) AND (TypeECDF = ?) ORDER BY Code", odcMyStructure);
+                OleDbCommand odcmMyChamps = new OleDbCommand("SELECT Code, Libelle, Nature, Comptes, Sens, TypeECDF FROM CHAMP WHERE (Version = ?) ORDER BY TypeECDF, Code", odcMyStructure);
                 odcmMyChamps.Parameters.AddWithValue("@Version", _params.VersionCAN);
-                odcmMyChamps.Parameters.AddWithValue("@TypeECDF", _typeecdf);
                 OleDbDataReader odrMyChamps = odcmMyChamps.ExecuteReader();
                 while (odrMyChamps.Read())
                 {
@@ -192,6 +196,7 @@ namespace eCDFObjects
                     MyChamp.Nature = odrMyChamps.GetString(2);
                     MyChamp.Comptes = odrMyChamps.IsDBNull(3) ? "" : odrMyChamps.GetString(3);
                     MyChamp.Sens = odrMyChamps.IsDBNull(4) ? 1 : odrMyChamps.GetInt32(4);
+                    MyChamp.TypeECDF = odrMyChamps.GetString(5);
                     lstMyChamps.Add(MyChamp);
                 }
                 odrMyChamps.Close();
