@@ -11,7 +11,6 @@ namespace eCDFObjects
         internal readonly CAccessPeriodeItem PeriodeDebut;
         internal readonly CAccessPeriodeItem PeriodeFinal;
         internal readonly DataBaseIGE TypeBD;
-        internal readonly InfosConnectIGE InfosComm;
         internal readonly InfosConnectIGE InfosData;
         internal readonly int Exercice;
         internal readonly int IDLangue;
@@ -47,7 +46,6 @@ namespace eCDFObjects
             PeriodeDebut = _periodedebut;
             PeriodeFinal = _periodefinal;
             TypeBD = _typebd;
-            InfosComm = _infoscomm;
             InfosData = _infosdata;
             Exercice = _exercice;
             IDLangue = _idlangue;
