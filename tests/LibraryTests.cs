@@ -117,13 +117,13 @@ namespace eCDFCompta.Tests
             foreach (XElement xeDeclaration in _fichier.Descendants(ns + "Declaration"))
             {
                 string sType = (string)xeDeclaration.Attribute("type");
-                int iChamps = Convert.ToInt32(_sample.Requete(_sample.Chemin("mdb", "eCDFBDD-2020.MDB"), "SELECT COUNT(*) FROM CHAMP WHERE Nature = 'N' AND TypeECDF = '" + sType + "'"));
-                for (int i = 0; i < iChamps; i++)
+                // One "Code:Comptes:Sens" a numeric field of the type.
+                string sChamps = (string)_sample.Requete(_sample.Chemin("mdb", "eCDFBDD-2020.MDB"), "SELECT GROUP_CONCAT(Code || ':' || Comptes || ':' || Sens, ' ') FROM CHAMP WHERE Nature = 'N' AND TypeECDF = '" + sType + "'");
+                foreach (string[] tChamp in sChamps.Split(' ').Select(c => c.Split(':')))
                 {
-                    string sChamp = "FROM CHAMP WHERE Nature = 'N' AND TypeECDF = '" + sType + "' ORDER BY Code LIMIT 1 OFFSET " + i;
-                    string sCode = (string)_sample.Requete(_sample.Chemin("mdb", "eCDFBDD-2020.MDB"), "SELECT Code " + sChamp);
-                    string sComptes = (string)_sample.Requete(_sample.Chemin("mdb", "eCDFBDD-2020.MDB"), "SELECT Comptes " + sChamp);
-                    long lSens = (long)_sample.Requete(_sample.Chemin("mdb", "eCDFBDD-2020.MDB"), "SELECT Sens " + sChamp);
+                    string sCode = tChamp[0];
+                    string sComptes = tChamp[1];
+                    long lSens = long.Parse(tChamp[2]);
                     string sFiltre = string.Join(" OR ", sComptes.Split(';').Select(p => "NumeroCompte LIKE '" + p + "%'"));
                     decimal dSomme = Convert.ToDecimal(_sample.Requete(sData, "SELECT TOTAL(Debit - Credit) FROM ECRITURE WHERE (" + sFiltre + ") AND DateEcriture BETWEEN '" + _debut +
                                                                        "' AND '" + _fin + " 23:59:59'" + (_consolidation ? "" : " AND Locale = 0")));
