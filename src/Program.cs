@@ -379,13 +379,13 @@ namespace eCDFCompta
             Application.SetCompatibleTextRenderingDefault(false);
             if (OuvertureFenetreDossier)
             {
-                // The client list may not have been loaded yet when no code was passed on the
-                // command line. A failure here is not caught by the try below.
-                if (myAccessDossier == null)
-                    myAccessDossier = new SqlData.CAccessDossier(ngDataBase, structBaseCommun);
-                
                 try
                 {
+                    // The client list may not have been loaded yet when no code was passed on the
+                    // command line.
+                    if (myAccessDossier == null)
+                        myAccessDossier = new SqlData.CAccessDossier(ngDataBase, structBaseCommun);
+                
                     SelectDossierForm frmDossier = new SelectDossierForm( ngIdLangue, myAccessDossier.DossierList );
                     // Closing the window or cancelling ends the program; only OK continues with a
                     // chosen code.

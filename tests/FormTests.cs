@@ -1,3 +1,6 @@
+using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -21,6 +24,36 @@ namespace eCDFCompta.Tests
         {
             return new MainForm("SOC1", _idlangue, _sample.Chemin("dest"), _sample.Chemin("dest"), DataBaseIGE.DBAccess, _sample.Comm, _sample.Data,
                                 _sample.Chemin("mdb"), _sample.Chemin("histo", "eCDFHisto.mdb"), 0, _idtype, false);
+        }
+
+        [Fact]
+        public void StartWithoutClientShowsWhyTheSharedDataCannotBeReadAndExits()
+        {
+            using (Sample MySample = new Sample())
+            {
+                File.Delete(MySample.Chemin("commun", "IGECOMMUN.db"));
+                string sArguments = string.Join(" ", new[] { "/INIPATH=eCDFAccess.ini", "/COMMWDD=IGECOMMUN.wdd", "/DATAWDD=IGEDATA.wdd", "/PATHMDB=mdb",
+                                                              "/HISTOMDB=histo/eCDFHisto.mdb", "/DESTDIR=dest" }.Select(a => "\"" + a.Replace("=", "=" + MySample.Dossier + "/") + "\""));
+                Process pStart = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "eCDFCompta.exe") + "\" " + sArguments)
+                                               { UseShellExecute = false, RedirectStandardError = true });
+                // The message box, titled eCDFCompta alone, is answered with Enter.
+                bool bMessage = false;
+                while (!bMessage && !pStart.HasExited)
+                {
+                    Process pCherche = Process.Start(new ProcessStartInfo("xdotool", "search --name ^eCDFCompta$") { UseShellExecute = false, RedirectStandardOutput = true });
+                    pCherche.WaitForExit();
+                    bMessage = pCherche.ExitCode == 0;
+                    System.Threading.Thread.Sleep(200);
+                }
+                if (bMessage)
+                {
+                    Process.Start(new ProcessStartInfo("xdotool", "key Return") { UseShellExecute = false }).WaitForExit();
+                }
+                Assert.True(pStart.WaitForExit(60000));
+                Assert.DoesNotContain("Unhandled", pStart.StandardError.ReadToEnd());
+                Assert.True(bMessage);
+                Assert.Equal(1, pStart.ExitCode);
+            }
         }
 
         [Fact]
