@@ -57,7 +57,7 @@ namespace eCDFCompta
         public String CodeDossier
         {
             
-            get { return _codedossier; }
+            get { return (DialogResult == DialogResult.OK) ? _codedossier : ""; }
             
         }
         

@@ -57,6 +57,18 @@ namespace eCDFCompta.Tests
         }
 
         [Fact]
+        public void SelectionClosedByItsWindowGivesNoClient()
+        {
+            using (SelectDossierForm MyForm = new SelectDossierForm(1, new[] { "SOC1", "SOC2" }))
+            {
+                ComboBox cmbCode = Controle<ComboBox>(MyForm, "cmbCodeDossier");
+                MyForm.Shown += (s, e) => { cmbCode.SelectedIndex = 1; MyForm.Close(); };
+                Assert.Equal(DialogResult.Cancel, MyForm.ShowDialog());
+                Assert.Equal("", MyForm.CodeDossier);
+            }
+        }
+
+        [Fact]
         public void MainFormShowsTheClientAndItsYears()
         {
             using (Sample MySample = new Sample())
