@@ -595,6 +595,22 @@ namespace eCDFCompta
                         }
                         odrHisto.Close();
 
+                        // The files are read the same way, so a filing added since the grid was
+                        // loaded loses its file as well as its rows.
+                        List<string> lstFichiersXML = new List<string>();
+                        OleDbCommand odcmFichiers = new OleDbCommand("SELECT HI.FichierHisto FROM DOSSIER DO INNER JOIN HISTORIQUE HI ON DO.ID = HI.IDDossier WHERE (DO.Code = ?); ",
+                                                                     odcHisto, odtHisto);
+                        odcmFichiers.Parameters.AddWithValue("@Code", this.sgCodeDossier);
+                        odrHisto = odcmFichiers.ExecuteReader();
+                        while (odrHisto.Read())
+                        {
+                            if (!odrHisto.IsDBNull(0))
+                            {
+                                lstFichiersXML.Add(odrHisto.GetString(0));
+                            }
+                        }
+                        odrHisto.Close();
+
                         OleDbCommand odcmSupprMessage = new OleDbCommand(string.Format("DELETE FROM MESSAGE WHERE (IDHistorique IN ({0})); ",
                                                                                        strIDHistos), odcHisto, odtHisto);
                         odcmSupprMessage.ExecuteNonQuery();
@@ -604,9 +620,8 @@ namespace eCDFCompta
                         odcmSupprHisto.ExecuteNonQuery();
 
                         // Supprimer les fichiers XML correspondant
-                        foreach (DataGridViewRow dgvrHisto in dgvHistorique.Rows)
+                        foreach (string strCheminFichierXML in lstFichiersXML)
                         {
-                            string strCheminFichierXML = dgvrHisto.Cells["CheminFichierXML"].Value.ToString();
                             if (File.Exists(strCheminFichierXML))
                             {
                                 File.Delete(strCheminFichierXML);
