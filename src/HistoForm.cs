@@ -619,6 +619,16 @@ namespace eCDFCompta
                                                                                      strIDHistos), odcHisto, odtHisto);
                         odcmSupprHisto.ExecuteNonQuery();
 
+                        // Each file is first opened alone, so a locked one makes the catch roll
+                        // back the rows before any file is gone.
+                        foreach (string strCheminFichierXML in lstFichiersXML)
+                        {
+                            if (File.Exists(strCheminFichierXML))
+                            {
+                                File.Open(strCheminFichierXML, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+                            }
+                        }
+
                         // Supprimer les fichiers XML correspondant
                         foreach (string strCheminFichierXML in lstFichiersXML)
                         {
