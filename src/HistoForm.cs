@@ -344,8 +344,10 @@ namespace eCDFCompta
 
                 if (arErrors != null)
                 {
-                    ErrorsForm ef = new ErrorsForm(this.ngIDLangue, strVarious, strComptePP, arErrors);
-                    ef.ShowDialog();
+                    using (ErrorsForm ef = new ErrorsForm(this.ngIDLangue, strVarious, strComptePP, arErrors))
+                    {
+                        ef.ShowDialog();
+                    }
                 }
                 else
                 {

@@ -2103,14 +2103,18 @@ namespace eCDFCompta
 		{
 			if (MyErrorsList != null)
 			{
-				ErrorsForm myErrorView = new ErrorsForm(ngIDLangue, sgTypeDocDisplayBL, sgTypeDocDisplayPP, MyErrorsList);
-				myErrorView.ShowDialog();
+				using (ErrorsForm myErrorView = new ErrorsForm(ngIDLangue, sgTypeDocDisplayBL, sgTypeDocDisplayPP, MyErrorsList))
+				{
+					myErrorView.ShowDialog();
+				}
 			}
 		}
 		private void btnHistorique_Click(object sender, EventArgs e)
 		{
-			HistoForm myHistoView = new HistoForm(ngIDLangue, sgCodeDossier, sgFileHistoMDB);
-			myHistoView.ShowDialog();
+			using (HistoForm myHistoView = new HistoForm(ngIDLangue, sgCodeDossier, sgFileHistoMDB))
+			{
+				myHistoView.ShowDialog();
+			}
 		}
 
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
