@@ -40,7 +40,7 @@ namespace eCDFCompta.Tests
                 bool bMessage = false;
                 while (!bMessage && !pStart.HasExited)
                 {
-                    Process pCherche = Process.Start(new ProcessStartInfo("xdotool", "search --name ^eCDFCompta$") { UseShellExecute = false, RedirectStandardOutput = true });
+                    Process pCherche = Process.Start(new ProcessStartInfo("xdotool", "search --onlyvisible --name ^eCDFCompta$") { UseShellExecute = false, RedirectStandardOutput = true });
                     pCherche.WaitForExit();
                     bMessage = pCherche.ExitCode == 0;
                     System.Threading.Thread.Sleep(200);
